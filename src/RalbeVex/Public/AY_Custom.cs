@@ -1,0 +1,9 @@
+namespace RalbeVex.Public
+{
+    public class AY_Custom
+    {
+        public AY_Custom()
+        {
+        }
+    }
+}
