@@ -339,9 +339,9 @@ namespace RalbeVex.Private {
 					// The placeholder button shown while loading is swapped for the banner
 					// background once the real ad is in.
 					AY_AdsUtils.HideADBannerButton();
+					isBannerShow = true;
 					// Dispatch Event
 				    AY_EventDispatcher.Instance.Dispatch("adbanner_show", (int)GetSmartAdBannerHeightPx());
-					isBannerShow = true;
 				}
 				
 				adBannerLoading = false;

@@ -733,7 +733,7 @@ namespace SYVORIX.UIFrame
                 // one modal overlay exists at a time, and it is reused by being moved to the top
                 // of the dialog layer.
                 for (int i = dlgList.Count - 1; i > -1; i--) {
-                    overlay = dlgList [i].overlay;
+                    if (dlgList [i].overlay != null) overlay = dlgList [i].overlay;
                     dlgList [i].overlay = null;
                 }
 

@@ -1,0 +1,4 @@
+namespace RalbeVex.Public
+{
+    public delegate void AY_EventHandler(object data);
+}

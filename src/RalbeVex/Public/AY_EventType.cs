@@ -1,0 +1,8 @@
+namespace RalbeVex.Public
+{
+    public enum AY_EventType
+    {
+        MusicMuteChange,
+        SoundMuteChange
+    }
+}

@@ -1,0 +1,6 @@
+namespace SYVORIX.UIFrame
+{
+    public class AY_ScreenView : AY_UIView
+    {
+    }
+}

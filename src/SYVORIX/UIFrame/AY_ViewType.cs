@@ -1,0 +1,11 @@
+namespace SYVORIX.UIFrame
+{
+    public enum AY_ViewType
+    {
+        Screen,
+        Dialog,
+        Hud,
+        Loading,
+        Message
+    }
+}

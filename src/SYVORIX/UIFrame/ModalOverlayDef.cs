@@ -1,0 +1,8 @@
+namespace SYVORIX.UIFrame
+{
+    [System.Serializable]
+    public class ModalOverlayDef
+    {
+        public ModalOverlayType type = ModalOverlayType.SolidColor;
+    }
+}

@@ -1,0 +1,8 @@
+namespace SYVORIX.UIFrame
+{
+    public enum ModalOverlayType
+    {
+        SolidColor,
+        BlurZoomOut
+    }
+}
