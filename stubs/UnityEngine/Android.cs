@@ -15,7 +15,7 @@ namespace UnityEngine
         public void CallStatic(string methodName, params object[] args)
         {
             lastCall = className + "." + methodName;
-            Debug.Log("Android: " + methodName + " " + string.Join(",", args));
+            Debug.Log("Android: " + methodName + (args.Length > 0 ? " " + string.Join(",", args) : string.Empty));
         }
 
         public T CallStatic<T>(string methodName, params object[] args)
