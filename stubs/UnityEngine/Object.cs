@@ -126,10 +126,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public Transform transform { get; internal set; }
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name, params Type[] components) : this(name, true)
         {
             foreach (Type t in components)
@@ -380,14 +376,6 @@ namespace UnityEngine
             if (routine != null)
             {
                 routine.done = true;
-            }
-        }
-
-        public void StopAllCoroutines()
-        {
-            foreach (var co in Engine.coroutines.Where(c => c.owner == this))
-            {
-                co.done = true;
             }
         }
     }

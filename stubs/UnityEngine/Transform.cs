@@ -14,13 +14,8 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
 
         public override Transform transform { get { return this; } }
-        public Transform parent { get { return m_Parent; } set { SetParent(value); } }
+        public Transform parent { get { return m_Parent; } }
         public int childCount { get { return children.Count; } }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
-        }
 
         public Transform Find(string n)
         {
@@ -52,11 +47,6 @@ namespace UnityEngine
                     gameObject.AddToScene();
                 }
             }
-        }
-
-        public int GetSiblingIndex()
-        {
-            return m_Parent == null ? 0 : m_Parent.children.IndexOf(this);
         }
 
         public void SetSiblingIndex(int index)

@@ -27,7 +27,6 @@ namespace UnityEngine
 
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-        public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
 
         public override string ToString()
         {
@@ -49,12 +48,7 @@ namespace UnityEngine
             this.z = z;
         }
 
-        public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
-
-        public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
-        public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-        public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
     }
 
     [Serializable]
@@ -74,8 +68,6 @@ namespace UnityEngine
         }
 
         public static Color white { get { return new Color(1, 1, 1); } }
-        public static Color black { get { return new Color(0, 0, 0); } }
-        public static Color clear { get { return new Color(0, 0, 0, 0); } }
     }
 
     public static class Mathf
@@ -85,8 +77,6 @@ namespace UnityEngine
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
         public static int RoundToInt(float f) { return (int)Math.Round(f); }
         public static int Clamp(int v, int min, int max) { return Math.Max(min, Math.Min(max, v)); }
-        public static float Clamp01(float v) { return Math.Max(0f, Math.Min(1f, v)); }
-        public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Cos(float f) { return (float)Math.Cos(f); }
     }
@@ -101,11 +91,6 @@ namespace UnityEngine
         public static void LogWarning(object message)
         {
             Console.WriteLine("Warning: " + message);
-        }
-
-        public static void LogError(object message)
-        {
-            Console.WriteLine("Error: " + message);
         }
     }
 

@@ -728,8 +728,8 @@ namespace SYVORIX.UIFrame
             ModalOverlay returnOverlay = null;
 
             if (dlgList.Count > 0) {
-                // This loop clears the overlay reference on every open dialog. It keeps only the
-                // last overlay seen, which belongs to the lowest index. The result is that at most
+                // This loop clears the overlay reference on every open dialog. It keeps the overlay
+                // that one of them holds. The result is that at most
                 // one modal overlay exists at a time, and it is reused by being moved to the top
                 // of the dialog layer.
                 for (int i = dlgList.Count - 1; i > -1; i--) {
