@@ -50,6 +50,10 @@ public class LeaderBoardScreen : AY_ScreenView
     /// </summary>
     public void UpdateLB()
     {
+        foreach (U_LBPrefab lb in AllLBs)
+        {
+            Destroy(lb.gameObject);
+        }
         AllLBs.Clear();
         AY_ViewManager.main.SetDisable();
 

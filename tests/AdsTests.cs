@@ -67,16 +67,19 @@ public class AdsTests
     }
 
     [Fact]
-    public void StuckBannerRequestIsReplacedAfterTwoMinutesAndScreenRisesWhenItLoads()
+    public void FailedBannerIsDroppedAndStuckRequestIsReplacedAfterTwoMinutesAndScreenRisesWhenItLoads()
     {
         Start(bannerId: string.Empty);
         typeof(AY_BaseGameApp).GetField("isAdBannerButtonShow", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(GameApp.Instance, true);
         Host.Enter("btn_MainLevel");
         var screen = (MainLevelScreen)Host.TopView();
         typeof(AY_UIView).GetField("mADBannerMode", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(screen, ADBannerMode.show);
-        object stuck = Get("bannerView");
+        Assert.False(AY_AdMob.IsBannerShow());
         Field("mAdBannerUnitId").SetValue(null, "unit");
 
+        AY_AdsUtils.ShowADBanner("default");
+        object stuck = Get("bannerView");
+        Assert.NotNull(stuck);
         AY_AdsUtils.ShowADBanner("default");
         Assert.Same(stuck, Get("bannerView"));
         GameObject button = AY_Utils.GetCanvasRoot().transform.Find("ADBannerButton").gameObject;

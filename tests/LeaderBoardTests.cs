@@ -79,6 +79,19 @@ public class LeaderBoardTests
     }
 
     [Fact]
+    public void CachedScreenOpenedAgainShowsItsRowsOnce()
+    {
+        TestGame.Start();
+        Host.viewManager.immediatelyDestroy = false;
+        Host.Enter("btn_LeaderBoard");
+        Host.Enter("btn_Back");
+
+        Host.Enter("btn_LeaderBoard");
+
+        Assert.Single(Rows());
+    }
+
+    [Fact]
     public void InviteAsksForTheInviteDialog()
     {
         TestGame.Start();

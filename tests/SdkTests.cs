@@ -163,7 +163,7 @@ public class SdkTests
         AY_AudioMgr.PlayMusicFadein("OnButtonClick");
         Engine.Frames(3);
         Assert.True(music.volume < 0.4f);
-        Engine.Frames(20);
+        Engine.Frames(30);
         Assert.Equal(0.4f, music.volume);
         AY_AudioMgr.StopMusic();
         Assert.False(music.isPlaying);

@@ -86,6 +86,27 @@ public class UIFrameTests
     }
 
     [Fact]
+    public void CachedDialogWithAShortNameIsShownAgain()
+    {
+        TestGame.Start();
+        vm.immediatelyDestroy = false;
+        string file = System.IO.Path.Combine(Resources.root, "Views", "Tip.json");
+        System.IO.File.WriteAllText(file, "{\"name\": \"Tip\", \"components\": {\"SYVORIX.UIFrame.AY_DialogView\": {}}}");
+        try
+        {
+            vm.PopupDialog("Tip");
+            vm.CloseCurrDialog();
+            vm.PopupDialog("Tip");
+        }
+        finally
+        {
+            System.IO.File.Delete(file);
+        }
+
+        Assert.Equal("Tip", vm.GetCurrDialogName());
+    }
+
+    [Fact]
     public void HudsAreAddedAndRemoved()
     {
         TestGame.Start();

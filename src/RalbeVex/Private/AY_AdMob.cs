@@ -356,6 +356,12 @@ namespace RalbeVex.Private {
 		/// <param name="args">Arguments.</param>
 		private static void HandleBannerFailedToLoad(object sender, AdFailedToLoadEventArgs args) {
 			AY_Debug.Log("AY_AdMob HandleFailedToReceiveAd event received with message: " + args.Message);
+			// The failed banner is dropped, so nothing counts as loading or shown and the next
+			// ShowBanner makes a new request.
+			adBannerLoading = false;
+			AY_AdsUtils.HideADBannerButton();
+			bannerView.Destroy();
+			bannerView = null;
 		}
 
 		/// <summary>

@@ -186,7 +186,7 @@ namespace RalbeVex.Public
             {
                 musicSource.Play();
             }
-            while (delay < 0)
+            while (delay < 0.5f)
             {
                 musicSource.volume = delay * musicVolume;
                 delay += Time.unscaledDeltaTime;

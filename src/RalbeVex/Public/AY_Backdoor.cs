@@ -26,9 +26,9 @@ namespace RalbeVex.Public
 			foreach (string actionStr in actionArray) {
 				string num_cmd = Regex.Replace(actionStr, " ", string.Empty); //for space;
 				if (regex_num_range.IsMatch(num_cmd)) {
-					string[] rangeStrings = num_cmd.Split(new char[]{'-'});
-					int start = int.Parse(rangeStrings[0]);
-					int end = int.Parse(rangeStrings[1]);
+					int dash = num_cmd.IndexOf('-', 1);
+					int start = int.Parse(num_cmd.Substring(0, dash));
+					int end = int.Parse(num_cmd.Substring(dash + 1));
 					if (start > end) {
 						int temp = end;
 						end = start;

@@ -41,7 +41,7 @@ namespace RalbeVex.Public
         {
             if (instance != null)
             {
-                Destroy(this);
+                Destroy(gameObject);
             }
             else
             {

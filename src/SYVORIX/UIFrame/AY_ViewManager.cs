@@ -209,7 +209,7 @@ namespace SYVORIX.UIFrame
             view.alpha = initAlpha;
 
             // 从缓存的对象中取出时，去掉克隆的后缀名
-            if (view.gameObject.name.Substring(view.gameObject.name.Length - 7) == "(Clone)") {
+            if (view.gameObject.name.EndsWith("(Clone)")) {
                 view.gameObject.name = view.gameObject.name.Substring(0, view.gameObject.name.Length - 7);
             }
 
